@@ -78,7 +78,7 @@ public class Bot : MonoBehaviour
     public void BotCollided(CarSide side)
     {
         StartCoroutine("HideBot");
-        if (side == CarSide.Back || side == CarSide.Front)
+        if (side == CarSide.Back || side == CarSide.Forward)
         {
             BackAnimation = true; RightSideAnimation = false; LeftSideAnimation = false;
         }

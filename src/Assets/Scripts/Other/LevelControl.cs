@@ -1,0 +1,1 @@
+namespace LevelControl.Asset.Scripts.Utility { }
