@@ -162,13 +162,13 @@ public static partial class Scenes
         BotRandomColor rc = v.AddComponent<BotRandomColor>();
         rc.thisRenderer = v.AddComponent<Renderer>();
         rc.Colors = new[] { new Color(1, 0, 0, 1), new Color(0, 0, 1, 1), new Color(0, 1, 0, 1), Color.white };
-        GameObject back = Go("Back", v.transform);
+        GameObject back = Go("Back", v.transform, V(0, 0, -1));
         back.layer = LayerMask.NameToLayer("BotColliders");
-        Box(back, 1.8f, 1.4f, 3.8f);
+        Box(back, 1.8f, 1.4f, 2);
         BotMesh bm = v.AddComponent<BotMesh>();
         bm.BotController = bot;
         bm.FreeSpaceCheker = Go("FreeSpaceCheker", v.transform, default(Vector3), false).AddComponent<BotFreeSpaceDetector>();
-        Box(bm.FreeSpaceCheker.gameObject, 0.8f, 1.4f, 6);
+        Box(bm.FreeSpaceCheker.gameObject, 0.8f, 1.4f, 2);
         bm.Povorots = new[] { Go("Povorots0", v.transform, V(-1, 0, 2), false), Go("Povorots1", v.transform, V(1, 0, 2), false) };
         bm.Stops = Go("Stops", v.transform, V(0, 0, -2), false);
         return b;

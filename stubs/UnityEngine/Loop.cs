@@ -164,11 +164,14 @@ public static class Loop
     internal static void Added(Component c)
     {
         Track(c);
-        if (c is MonoBehaviour b && !building && c.go.activeInHierarchy) Wake(b);
+        if (!building && c.go.activeInHierarchy) Wake(c);
     }
 
-    static void Wake(MonoBehaviour b)
+    // a script wakes and is enabled; an AudioSource with playOnAwake starts playing, as each time it is enabled in Unity
+    static void Wake(Component c)
     {
+        if (c is AudioSource a && a.playOnAwake && a.enabled) a.Play();
+        if (c is not MonoBehaviour b) return;
         if (!b.awoken) { b.awoken = true; Send(b, AWAKE); }
         if (b.on && !b.live && b.go.activeInHierarchy) { b.live = true; Send(b, ENABLE); }
     }
@@ -182,7 +185,7 @@ public static class Loop
 
     internal static void Activate(GameObject g)
     {
-        for (int i = 0; i < g.comps.Count; i++) if (g.comps[i] is MonoBehaviour b && g.activeInHierarchy) Wake(b);
+        for (int i = 0; i < g.comps.Count; i++) if (g.activeInHierarchy) Wake(g.comps[i]);
         List<Transform> ch = g.transform.children;
         for (int i = 0; i < ch.Count; i++) if (ch[i].go.self) Activate(ch[i].go);
     }
@@ -321,7 +324,7 @@ public static class Loop
         {
             GameObject g = objects[i];
             for (int k = 0; k < g.comps.Count; k++)
-                if (g.comps[k] is MonoBehaviour b && g.activeInHierarchy) Wake(b);
+                if (g.activeInHierarchy) Wake(g.comps[k]);
         }
     }
 }

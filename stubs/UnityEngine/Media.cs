@@ -8,7 +8,7 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public bool loop, mute;
+        public bool loop, mute, playOnAwake = true;
         public float volume = 1, pitch = 1;
         bool playing;
         float from;
