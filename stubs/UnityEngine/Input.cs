@@ -43,7 +43,7 @@ namespace UnityEngine
 
 namespace UnityEngine.VR
 {
-    public enum VRNode { LeftEye, RightEye, CenterEye, Head, LeftHand, RightHand }
+    public enum VRNode { Head }
 
     public static class InputTracking
     {

@@ -12,7 +12,6 @@ public static class Time
     public static float time { get; internal set; }
     public static float deltaTime => 0.02f;
     public static float fixedDeltaTime => 0.02f;
-    public static int frameCount => Loop.frame;
 }
 
 public class YieldInstruction { }

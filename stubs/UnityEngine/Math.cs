@@ -1,22 +1,13 @@
 // Stand-in for the Unity engine (math types): Vector2, Vector3, Quaternion, Mathf, Color, Random, AnimationCurve, Keyframe.
 using System;
-using System.Globalization;
 
 namespace UnityEngine;
-
-static class MathText
-{
-    // invariant culture, and no "-0.0" (as Unity prints)
-    internal static string Of(string f, int d, params float[] v) => string.Format(f, Array.ConvertAll(v, c =>
-        (object)(Math.Abs(c) < 0.5 * Math.Pow(10, -d) ? 0f : c).ToString("F" + d, CultureInfo.InvariantCulture)));
-}
 
 public struct Vector2
 {
     public float x, y;
     public Vector2(float x, float y) { this.x = x; this.y = y; }
     public static Vector2 zero => new Vector2(0, 0);
-    public override string ToString() => MathText.Of("({0}, {1})", 1, x, y);
 }
 
 public struct Vector3
@@ -26,18 +17,14 @@ public struct Vector3
     public static Vector3 zero => new Vector3(0, 0, 0);
     public static Vector3 one => new Vector3(1, 1, 1);
     public static Vector3 forward => new Vector3(0, 0, 1);
-    public static Vector3 back => new Vector3(0, 0, -1);
     public static Vector3 up => new Vector3(0, 1, 0);
-    public static Vector3 down => new Vector3(0, -1, 0);
     public static Vector3 right => new Vector3(1, 0, 0);
-    public static Vector3 left => new Vector3(-1, 0, 0);
     public float sqrMagnitude => x * x + y * y + z * z;
     public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
     public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
     public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
     public static Vector3 Cross(Vector3 a, Vector3 b) => new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
     public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
-    public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
     public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => LerpUnclamped(a, b, Mathf.Clamp01(t));
     public static Vector3 LerpUnclamped(Vector3 a, Vector3 b, float t) => new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
     public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
@@ -50,7 +37,6 @@ public struct Vector3
     public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
     public override bool Equals(object o) => o is Vector3 v && x == v.x && y == v.y && z == v.z;
     public override int GetHashCode() => HashCode.Combine(x, y, z);
-    public override string ToString() => MathText.Of("({0}, {1}, {2})", 1, x, y, z);
 }
 
 public struct Quaternion
@@ -78,7 +64,6 @@ public struct Quaternion
     public static bool operator !=(Quaternion a, Quaternion b) => !(a == b);
     public override bool Equals(object o) => o is Quaternion q && x == q.x && y == q.y && z == q.z && w == q.w;
     public override int GetHashCode() => HashCode.Combine(x, y, z, w);
-    public override string ToString() => MathText.Of("({0}, {1}, {2}, {3})", 1, x, y, z, w);
     public static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
     public Quaternion normalized
     {
@@ -120,7 +105,6 @@ public struct Quaternion
         float d = (float)(rad * 180.0 / Math.PI), flip = -0.0001f * Mathf.Rad2Deg;
         return d < flip ? d + 360 : d > 360 + flip ? d - 360 : d;
     }
-    public static Quaternion LookRotation(Vector3 forward) => LookRotation(forward, Vector3.up);
     public static Quaternion LookRotation(Vector3 forward, Vector3 up)
     {
         Vector3 f = forward.normalized;
@@ -139,25 +123,19 @@ public struct Quaternion
 
 public static class Mathf
 {
-    public const float PI = (float)Math.PI, Deg2Rad = PI / 180f, Rad2Deg = 180f / PI, Infinity = float.PositiveInfinity, Epsilon = float.Epsilon;
+    public const float PI = (float)Math.PI, Deg2Rad = PI / 180f, Rad2Deg = 180f / PI;
     public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
     public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
     public static float Clamp01(float v) => v < 0 ? 0 : v > 1 ? 1 : v;
     public static float Abs(float f) => Math.Abs(f);
     public static int Abs(int i) => Math.Abs(i);
     public static float Sign(float f) => f >= 0 ? 1 : -1;
-    public static float Min(float a, float b) => a < b ? a : b;
     public static float Max(float a, float b) => a > b ? a : b;
-    public static int Min(int a, int b) => a < b ? a : b;
-    public static int Max(int a, int b) => a > b ? a : b;
     public static float Sin(float f) => (float)Math.Sin(f);
-    public static float Sqrt(float f) => (float)Math.Sqrt(f);
-    public static float Floor(float f) => (float)Math.Floor(f);
     public static int FloorToInt(float f) => (int)Math.Floor(f);
     public static int RoundToInt(float f) => (int)Math.Round(f);
     public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
-    public static float LerpUnclamped(float a, float b, float t) => a + (b - a) * t;
-    public static float Repeat(float t, float length) => Clamp(t - Floor(t / length) * length, 0, length);
+    public static float Repeat(float t, float length) => Clamp(t - (float)Math.Floor(t / length) * length, 0, length);
     public static float PingPong(float t, float length) { t = Repeat(t, length * 2); return length - Abs(t - length); }
     public static float LerpAngle(float a, float b, float t)
     {
@@ -165,16 +143,13 @@ public static class Mathf
         if (d > 180) d -= 360;
         return a + d * Clamp01(t);
     }
-    public static bool Approximately(float a, float b) => Abs(b - a) < Max(1e-6f * Max(Abs(a), Abs(b)), Epsilon * 8);
 }
 
 public struct Color
 {
     public float r, g, b, a;
     public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-    public Color(float r, float g, float b) : this(r, g, b, 1) { }
     public static Color white => new Color(1, 1, 1, 1);
-    public override string ToString() => MathText.Of("RGBA({0}, {1}, {2}, {3})", 3, r, g, b, a);
 }
 
 public static class Random
@@ -197,13 +172,7 @@ public struct Keyframe
 public class AnimationCurve
 {
     Keyframe[] k;
-    public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
-    public Keyframe[] keys
-    {
-        get => (Keyframe[])k.Clone();
-        set { k = (Keyframe[])(value ?? new Keyframe[0]).Clone(); Array.Sort(k, (p, q) => p.time.CompareTo(q.time)); }
-    }
-    public int length => k.Length;
+    public AnimationCurve(params Keyframe[] keys) { k = (Keyframe[])keys.Clone(); Array.Sort(k, (p, q) => p.time.CompareTo(q.time)); }
     public float Evaluate(float time)
     {
         if (k.Length == 0) return 0;

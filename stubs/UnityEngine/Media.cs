@@ -19,25 +19,9 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        bool playing;
-        public bool isPlaying => playing;
-        public void Play() => Play(true);
-        public void Play(bool withChildren) => Set(true, withChildren);
-        public void Stop() => Set(false, true);
-        void Set(bool on, bool kids)
-        {
-            playing = on;
-            if (kids) Kids(transform, on);
-        }
-        static void Kids(Transform t, bool on)
-        {
-            foreach (Transform c in t.children)
-            {
-                ParticleSystem p = c.go.GetComponent<ParticleSystem>();
-                if (p != null) p.playing = on;
-                Kids(c, on);
-            }
-        }
+        public bool isPlaying { get; private set; }
+        public void Play() { isPlaying = true; }
+        public void Play(bool withChildren) => Play();
     }
 
     public class Material : Object
@@ -62,7 +46,6 @@ namespace UnityEngine
 
     public class AnimationState
     {
-        public string name;
         public AnimationClip clip;
         public float speed = 1;
         public float length => clip.length;
@@ -77,7 +60,7 @@ namespace UnityEngine
         public AnimationState this[string name] => states.TryGetValue(name, out AnimationState s) ? s : null;
         public void AddClip(AnimationClip clip, string newName)
         {
-            states[newName] = new AnimationState { name = newName, clip = clip };
+            states[newName] = new AnimationState { clip = clip };
             if (this.clip == null) this.clip = clip;
         }
         public bool Play()

@@ -116,7 +116,6 @@ public class MonoBehaviour : Behaviour
     public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
     public void Invoke(string methodName, float time) => Loop.Invoke(this, methodName, time);
     public void CancelInvoke(string methodName) => Loop.Cancel(this, methodName);
-    public void CancelInvoke() => Loop.Cancel(this, null);
 }
 
 // Instantiate: copies the hierarchy; scripts get a fresh instance with their serialized fields

@@ -63,8 +63,6 @@ public struct RaycastHit
 {
     public Collider collider { get; internal set; }
     public Transform transform => collider == null ? null : collider.transform;
-    public Vector3 point { get; internal set; }
-    public float distance { get; internal set; }
 }
 
 public static class Physics
@@ -174,7 +172,7 @@ public static class Physics
             if (tn <= tf && tn >= 0 && tn <= best)
             {
                 best = tn;
-                hitInfo = new RaycastHit { collider = cs[i], distance = tn, point = origin + d * tn };
+                hitInfo = new RaycastHit { collider = cs[i] };
             }
         }
         return hitInfo.collider != null;

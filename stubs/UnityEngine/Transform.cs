@@ -32,8 +32,6 @@ public class Transform : Component
     public Vector3 right => rotation * Vector3.right;
     public Vector3 up => rotation * Vector3.up;
     public Transform parent { get => par; set => SetParent(value); }
-    public int childCount => children.Count;
-    public Transform GetChild(int index) => children[index];
     public Transform FindChild(string name)
     {
         foreach (Transform c in children) if (c.name == name) return c;
