@@ -22,9 +22,8 @@ public sealed class Coroutine : YieldInstruction
     internal MonoBehaviour owner;
     internal IEnumerator e;
     internal bool done;
-    internal int kind, f, tick; // kind: 0 next frame, 1 seconds, 2 end of frame, 3 another coroutine
+    internal int kind, f, tick; // kind: 0 next frame, 1 seconds, 2 end of frame
     internal float until;
-    internal Coroutine wait;
     internal Coroutine() { }
 }
 public class AsyncOperation : YieldInstruction { }
@@ -247,11 +246,9 @@ public static class Loop
             y = c.e.Current;
         }
         catch (Exception x) { Console.Error.WriteLine(x); c.done = true; return; }
-        c.f = frame; c.tick = tick; c.kind = 0; c.wait = null;
+        c.f = frame; c.tick = tick; c.kind = 0;
         if (y is WaitForSeconds w) { c.kind = 1; c.until = Time.time + w.s; }
         else if (y is WaitForEndOfFrame) c.kind = 2;
-        else if (y is Coroutine k) { c.kind = 3; c.wait = k; }
-        else if (y is IEnumerator n) { c.kind = 3; c.wait = Begin(c.owner, n); }
     }
 
     static void Resume(bool end)
@@ -264,8 +261,7 @@ public static class Loop
             if (c.done) continue;
             bool due = end ? c.kind == 2 && c.tick < tick
                 : c.kind == 0 ? c.f < frame
-                : c.kind == 1 ? c.f < frame && Time.time >= c.until - 1e-4f
-                : c.kind == 3 && c.tick < tick && (c.wait == null || c.wait.done);
+                : c.kind == 1 && c.f < frame && Time.time >= c.until - 1e-4f;
             if (due) Step(c);
         }
         routines.RemoveAll(c => c.done);

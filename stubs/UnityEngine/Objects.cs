@@ -11,7 +11,6 @@ public class Object
 {
     string _name = "";
     public virtual string name { get => _name; set => _name = value; }
-    public override string ToString() => name + " (" + GetType().Name + ")";
     internal Object Copy() => (Object)MemberwiseClone();
     internal virtual bool Dead => false;
     // as in Unity, an object destroyed (by a scene unload or Loop.Reset) compares equal to null
@@ -40,14 +39,13 @@ public sealed class GameObject : Object
 
     public GameObject() : this("New Game Object") { }
     public GameObject(string name) : this(name, null) { }
+    // typeof(RectTransform) among the components makes the object's transform a RectTransform
     public GameObject(string name, params Type[] components)
     {
         this.name = name;
         bool rect = components != null && Array.IndexOf(components, typeof(RectTransform)) >= 0;
         Attach(transform = rect ? new RectTransform() : new Transform());
         Loop.objects.Add(this);
-        if (components != null)
-            foreach (Type t in components) if (!typeof(Transform).IsAssignableFrom(t)) AddComponent(t);
     }
 
     public bool activeSelf => self;

@@ -30,7 +30,6 @@ public class Transform : Component
     public Vector3 lossyScale => par is null ? ls : Vector3.Scale(par.lossyScale, ls);
     public Vector3 forward => rotation * Vector3.forward;
     public Vector3 right => rotation * Vector3.right;
-    public Vector3 up => rotation * Vector3.up;
     public Transform parent { get => par; set => SetParent(value); }
     public Transform FindChild(string name)
     {
