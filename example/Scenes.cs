@@ -57,7 +57,7 @@ public static partial class Scenes
     public static void Intro()
     {
         Animation a = Go("anim").AddComponent<Animation>();
-        AnimationClip c = new AnimationClip { name = "Take 001", length = 3f };
+        AnimationClip c = new AnimationClip { name = "Take 001", length = 12f };
         a.AddClip(c, c.name);
         a.clip = c;
         Go("TestResetIntro").AddComponent<TestResetIntro>().anim = a;

@@ -294,7 +294,8 @@ public class JobTests : GameTest
         Run("wait 1");
         Assert.Equal(0f, Obj("cubes2").transform.position.x, 1);
         Assert.Equal(-2f, Obj("cubes0").transform.position.x);
-        Run("wait 0.9");
+        Run("wait 6.9");
+        Assert.All(Enumerable.Range(0, 4), i => Assert.Equal(2f, Obj("cubes" + i).transform.position.x, 2));
         Assert.Single(Out().Split("scene 0").Skip(1));
         Assert.True(C<Animation>("anim").isPlaying);
         Assert.Equal(1.5f, C<Animation>("anim")["Take 001"].speed);

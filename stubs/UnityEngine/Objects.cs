@@ -75,11 +75,6 @@ public sealed class GameObject : Object
         return c;
     }
     internal void Attach(Component c) { c.go = this; comps.Add(c); }
-    public static GameObject Find(string name)
-    {
-        foreach (GameObject g in Loop.objects) if (g.name == name && g.activeInHierarchy) return g;
-        return null;
-    }
 }
 
 public class Component : Object
