@@ -508,16 +508,18 @@ public class RuleTests : GameTest
         Host.Start(3);
         Run("axis Vertical 0", "wait 5");
         Transform road = Obj("CurrentRoad").transform;
-        Bot[] b = { C<Bot>("BotPrefabs0"), C<Bot>("BotPrefabs1") };
-        for (int i = 0; i < 2; i++)
+        Bot[] b = { C<Bot>("BotPrefabs0"), C<Bot>("BotPrefabs1"), C<Bot>("BotPrefabs2") };
+        void Place(int i, float z, float x, float speed)
         {
             b[i].gameObject.SetActive(true);
             b[i].transform.SetParent(road);
-            b[i].transform.localPosition = new Vector3(0, 0, 100 - 10 * i);
+            b[i].transform.localPosition = new Vector3(0, 0, z);
             b[i].InitBot(Vector2.zero);
-            b[i].BotSpeed = i == 0 ? 10 : 80;
-            b[i].VisualPart.transform.localPosition = new Vector3(-2.2f, 0, 0);
+            b[i].BotSpeed = speed;
+            b[i].VisualPart.transform.localPosition = new Vector3(x, 0, 0);
         }
+        Place(0, 100, -2.2f, 10);
+        Place(1, 90, -2.2f, 80);
         Run("wait 0.5");
         BotMesh m = b[1].VisualPart.GetComponent<BotMesh>();
         Assert.Equal(2.5f, b[1].BotSpeed);
@@ -526,6 +528,26 @@ public class RuleTests : GameTest
         Assert.Equal(80, b[1].BotSpeed);
         Assert.Contains(new[] { -6.5f, 2.2f }, x => Math.Abs(x - b[1].VisualPart.transform.localPosition.x) < 0.25f);
         Assert.Equal(-2.2f, b[0].VisualPart.transform.localPosition.x);
+
+        // a bot alongside in the only lane to take keeps the slowed bot in its lane
+        Place(0, 120, -6.5f, 10);
+        Place(1, 110, -6.5f, 80);
+        Place(2, 110, -2.2f, 80);
+        Run("wait 1");
+        Assert.Equal(2.5f, b[1].BotSpeed);
+        Assert.Equal(-6.5f, b[1].VisualPart.transform.localPosition.x);
+
+        // a bot pooled in the middle of a lane change comes back with its lights off and changes lanes again
+        b[2].gameObject.SetActive(false);
+        Place(0, 140, -6.5f, 10);
+        Place(1, 130, -6.5f, 80);
+        Run("wait 0.5");
+        Assert.InRange(b[1].VisualPart.transform.localPosition.x, -6.4f, -3);
+        b[1].gameObject.SetActive(false);
+        Place(1, 130, -6.5f, 80);
+        Assert.DoesNotContain(new[] { m.FreeSpaceCheker.gameObject, m.Stops, m.Povorots[0], m.Povorots[1] }, g => g.activeSelf);
+        Run("wait 1.5");
+        Assert.InRange(b[1].VisualPart.transform.localPosition.x, -2.35f, -2.1f);
     }
 
     [Fact]

@@ -17,12 +17,13 @@ public static class Time
 public class YieldInstruction { }
 public sealed class WaitForSeconds : YieldInstruction { internal float s; public WaitForSeconds(float seconds) { s = seconds; } }
 public sealed class WaitForEndOfFrame : YieldInstruction { }
+public sealed class WaitForFixedUpdate : YieldInstruction { }
 public sealed class Coroutine : YieldInstruction
 {
     internal MonoBehaviour owner;
     internal IEnumerator e;
     internal bool done;
-    internal int kind, f, tick; // kind: 0 next frame, 1 seconds, 2 end of frame
+    internal int kind, f, tick; // kind: 0 next frame, 1 seconds, 2 end of frame, 3 after the next physics step
     internal float until;
     internal Coroutine() { }
 }
@@ -67,6 +68,7 @@ public static class Loop
             }
             Phase(FIXED);
             Physics.Step();
+            Resume(3);
             Phase(UPDATE);
             int n = invokes.Count;
             for (int i = 0; i < n; i++)
@@ -78,9 +80,9 @@ public static class Loop
                 Call(b, Find(b.GetType(), v.n));
             }
             invokes.RemoveAll(v => v.b == null);
-            Resume(false);
+            Resume(0);
             Phase(LATE);
-            Resume(true);
+            Resume(2);
         }
         finally { busy = false; }
         Drain();
@@ -249,9 +251,11 @@ public static class Loop
         c.f = frame; c.tick = tick; c.kind = 0;
         if (y is WaitForSeconds w) { c.kind = 1; c.until = Time.time + w.s; }
         else if (y is WaitForEndOfFrame) c.kind = 2;
+        else if (y is WaitForFixedUpdate) c.kind = 3;
     }
 
-    static void Resume(bool end)
+    // at: 0 after Update (next frame, seconds), 2 end of frame, 3 after the physics step
+    static void Resume(int at)
     {
         tick++;
         int n = routines.Count;
@@ -259,7 +263,8 @@ public static class Loop
         {
             Coroutine c = routines[i];
             if (c.done) continue;
-            bool due = end ? c.kind == 2 && c.tick < tick
+            bool due = at == 2 ? c.kind == 2 && c.tick < tick
+                : at == 3 ? c.kind == 3 && c.f < frame
                 : c.kind == 0 ? c.f < frame
                 : c.kind == 1 && c.f < frame && Time.time >= c.until - 1e-4f;
             if (due) Step(c);

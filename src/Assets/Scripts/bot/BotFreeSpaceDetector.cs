@@ -9,6 +9,11 @@ public class BotFreeSpaceDetector : MonoBehaviour
 		InTrigger = false;
 	}
 	
+	void OnTriggerEnter(Collider other)
+	{
+		InTrigger = true;
+	}
+	
 	void OnTriggerStay(Collider other)
 	{
 		InTrigger = true;

@@ -43,6 +43,11 @@ public class BotMesh : MonoBehaviour
 		transform.localPosition = newPos;
 		transform.localRotation = Quaternion.identity;
 		rotate = transform.localRotation;
+		MoveTowards = false;
+		FreeSpaceCheker.gameObject.SetActive(false);
+		Povorots[0].SetActive(false);
+		Povorots[1].SetActive(false);
+		Stops.SetActive(false);
 	}
 
 	void InCar()
@@ -112,7 +117,7 @@ public class BotMesh : MonoBehaviour
 			FreeSpaceCheker.transform.localPosition = Position;
 			FreeSpaceCheker.gameObject.SetActive(true);
 			
-			yield return new WaitForEndOfFrame();
+			yield return new WaitForFixedUpdate();
 			
 			if(!FreeSpaceCheker.InTrigger)
 			{
