@@ -1,5 +1,4 @@
 using UnityEngine;
-using LevelControl;
 using UnityStandardAssets.ImageEffects;
 
 public class TextureBias :  MonoBehaviour {

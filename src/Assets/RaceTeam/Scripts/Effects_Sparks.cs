@@ -1,5 +1,4 @@
 using UnityEngine;
-using LevelControl;
 using VRStandardAssets.Utils;
 
 public class Effects_Sparks : MonoBehaviour {

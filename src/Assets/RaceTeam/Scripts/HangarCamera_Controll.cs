@@ -1,5 +1,4 @@
 using UnityEngine;
-using LevelControl;
 
 public class HangarCamera_Controll : MonoBehaviour {
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using LevelControl;
 using SoundLibs;
 
 public class Race_Sound : SharedAudio {

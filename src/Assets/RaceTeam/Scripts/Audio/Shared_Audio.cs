@@ -1,6 +1,4 @@
 using UnityEngine;
-using LevelControl;
-using LevelControl.Asset.Scripts.Utility;
 using SoundLibs;
 
 /// <summary>

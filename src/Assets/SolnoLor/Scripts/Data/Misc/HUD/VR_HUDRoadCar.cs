@@ -3,7 +3,6 @@ using System.Collections;
 using VRStandardAssets;
 using UnityEngine.UI;
 using System.Collections.Generic;
-using LevelControl;
 using DG.Tweening;
 using UnityEngine.Advertisements;
 using UnityEngine.Analytics;

@@ -1,1 +1,0 @@
-namespace LevelControl.Asset.Scripts.Utility { }
