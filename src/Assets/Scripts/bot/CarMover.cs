@@ -45,10 +45,10 @@ public class CarMover
 		
 		if(!isReverse)
 		{
-			angle = (float) (Math.Asin((double) sineAngle) * 57.295780181884766);
+			angle = (float) (Math.Asin(sineAngle) * Mathf.Rad2Deg);
 		}else
 		{
-			angle = 180 - (float)(Math.Asin((double) sineAngle) * 57.295780181884766);
+			angle = 180 - (float)(Math.Asin(sineAngle) * Mathf.Rad2Deg);
 		}
 		
 		localEulerAngles.y = Direct.x * angle;
@@ -61,10 +61,10 @@ public class CarMover
 			
 			if(isReverse)
 			{
-				angle2 = -(float) (Math.Atan2(position.y - PreviosHeight,PreviosForward - position.z)*57.295780181884766);
+				angle2 = -(float) (Math.Atan2(position.y - PreviosHeight,PreviosForward - position.z)*Mathf.Rad2Deg);
 			}else
 			{
-				angle2 = -(float) (Math.Atan2(position.y - PreviosHeight,Z1)*57.295780181884766);
+				angle2 = -(float) (Math.Atan2(position.y - PreviosHeight,Z1)*Mathf.Rad2Deg);
 			}
 
 			if(Mathf.Abs(angle2) < 10)
@@ -83,25 +83,25 @@ public class CarMover
 	
 	void Turning(float Horizontal, float carX, float carZ)
 	{
-		float ccc =0;
+		float centerDistanceX =0;
 		if(!isReverse)
 		{
-			ccc = Radius - carX * Horizontal;
+			centerDistanceX = Radius - carX * Horizontal;
 		}else
 		{
-			ccc = Radius + carX * Horizontal;
+			centerDistanceX = Radius + carX * Horizontal;
 		}
-		float ced = (CarMover.Radius*CarMover.Radius) - (ccc * ccc + carZ * carZ);
-		float num = 1f;
+		float radiusSquaredDelta = (CarMover.Radius*CarMover.Radius) - (centerDistanceX * centerDistanceX + carZ * carZ);
+		float sideStep = 1f;
         
-		if((double) ced >= 0.0)
+		if(radiusSquaredDelta >= 0f)
 		{
-			num = Time.fixedDeltaTime * Horizontal * 0.5f;
-        }else{num = -Time.fixedDeltaTime * Horizontal * 0.5f;}
+			sideStep = Time.fixedDeltaTime * Horizontal * 0.5f;
+        }else{sideStep = -Time.fixedDeltaTime * Horizontal * 0.5f;}
 		
-		if ((double) ced > 20.0 || (double) ced < -20.0)
+		if (radiusSquaredDelta > 20f || radiusSquaredDelta < -20f)
 		{
-            thisCar.Translate(-thisCar.right * num, Space.World);
+            thisCar.Translate(-thisCar.right * sideStep, Space.World);
         }
     }
     public float Altitude(float Vertical, float Horizontal, float JumpHeight, float Z)
@@ -109,26 +109,26 @@ public class CarMover
         float result = 0f;
         if(Vertical < 0f)
         {
-            float num2 = 200f - Z;
+            float hillDistance = 200f - Z;
             if(Horizontal != 0f)
             {
-                num2 = 200f - CarMover.Radius * (float)Math.Asin((double)(Z / CarMover.Radius));
+                hillDistance = 200f - CarMover.Radius * (float)Math.Asin(Z / CarMover.Radius);
             }	
-			result = 7.5f + 7.5f * (float) Math.Sin((double)(botHeightKoof0 * num2 + botHeightKoof1)) + this.BotHeight + JumpHeight;
+			result = 7.5f + 7.5f * (float) Math.Sin(botHeightKoof0 * hillDistance + botHeightKoof1) + BotHeight + JumpHeight;
 			
         }else
         if(Vertical > 0f)
         {
-            float num3 = Z;
+            float hillDistance = Z;
             if(Horizontal != 0f)
             {
-                num3 = CarMover.Radius * (float)Math.Asin((double)(Z / CarMover.Radius));
+                hillDistance = CarMover.Radius * (float)Math.Asin(Z / CarMover.Radius);
             }
-            result = 7.5f + 7.5f * (float)Math.Sin((double)(botHeightKoof0 * num3 + botHeightKoof1)) + this.BotHeight + JumpHeight;
+            result = 7.5f + 7.5f * (float)Math.Sin(botHeightKoof0 * hillDistance + botHeightKoof1) + BotHeight + JumpHeight;
         }
         else if(Vertical == 0f)
         {
-            result = this.BotHeight + JumpHeight;
+            result = BotHeight + JumpHeight;
         }
         return result;
     }
