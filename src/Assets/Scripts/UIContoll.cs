@@ -93,8 +93,8 @@ namespace VRStandardAssets.Utils
         LevelName GetNextLevel()
         {
             int _LastLevel = PlayerPrefs.GetInt("LastLevel");
-            if (_LastLevel == 3) { _LastLevel = 4; }
-            else { _LastLevel = 3; }
+            if (_LastLevel == (int)LevelName.Arizona) { _LastLevel = (int)LevelName.CityNight; }
+            else { _LastLevel = (int)LevelName.Arizona; }
             PlayerPrefs.SetInt("LastLevel", _LastLevel);
             return (LevelName)_LastLevel;
         }
@@ -103,8 +103,8 @@ namespace VRStandardAssets.Utils
         TrafficType GetTrafficType()
         {
             int _NextDriveMode = PlayerPrefs.GetInt("DriveMode");
-            if (_NextDriveMode == 0) { _NextDriveMode = 1; }
-            else { _NextDriveMode = 0; }
+            if (_NextDriveMode == (int)TrafficType.OneWay) { _NextDriveMode = (int)TrafficType.TwoWay; }
+            else { _NextDriveMode = (int)TrafficType.OneWay; }
             PlayerPrefs.SetInt("DriveMode", _NextDriveMode);
             return (TrafficType)_NextDriveMode;
         }

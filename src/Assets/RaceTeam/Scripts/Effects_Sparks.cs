@@ -12,7 +12,7 @@ public class Effects_Sparks : MonoBehaviour {
 	void ShowSparks()
 	{
 		Sparks.Play();
-		Invoke("ShowSparks", (float)UnityEngine.Random.Range(2,5));
+		Invoke("ShowSparks", UnityEngine.Random.Range(2,5));
 	}
 	
 }

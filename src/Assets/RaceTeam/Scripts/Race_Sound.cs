@@ -34,7 +34,7 @@ public class Race_Sound : SharedAudio {
 
     void Start()
     {
-        Init(1);
+        Init((int)SoundClipType._Ambient);
 
         for (int i = 0; i < SoundClips.Length; i++)
         { mySound.AddClip((int)SoundClips[i].ClipType, SoundClips[i].ClipName); }

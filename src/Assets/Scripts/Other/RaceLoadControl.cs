@@ -16,6 +16,6 @@ public class RaceLoadControl : MonoBehaviour {
 		Param.Add("Trace", GameSettings._CurrentLevel.ToString());
 		Analytics.CustomEvent("StartRace", Param);
 
-		SceneManager.LoadScene(2, LoadSceneMode.Additive);
+		SceneManager.LoadScene((int)LevelName.Race, LoadSceneMode.Additive);
 	}
 }

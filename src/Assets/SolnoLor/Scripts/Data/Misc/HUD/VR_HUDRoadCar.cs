@@ -127,7 +127,7 @@ namespace VRStandardAssets.Utils
 
         private void ToHangar()
         {
-            SceneManager.LoadScene(1);
+            SceneManager.LoadScene((int)LevelName.Hangar);
         }
 
         private void Restart()
