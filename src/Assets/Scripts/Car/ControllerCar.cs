@@ -227,8 +227,7 @@ public class ControllerCar : Controller_Input
 			{
 				if (prevDistance != 0)
 				{
-					float P = CarDistance - prevDistance;
-					CarScore += P;
+					CarScore += CarDistance - prevDistance;
 				}
 				prevDistance = CarDistance;
 			}

@@ -132,8 +132,7 @@ public class BotGenerator : MonoBehaviour
 		BotsList[bot.name] = true;
 		bot.SetParent(transform.parent); 
 		bot.localPosition = transform.localPosition;
-		Quaternion rotate = transform.localRotation;
-		rotate = Quaternion.identity;
+		Quaternion rotate = Quaternion.identity;
 		Vector2 Direct2 = Direct;
         bool isReverse = false;
 		if(GameSettings._TrafficType == TrafficType.TwoWay)

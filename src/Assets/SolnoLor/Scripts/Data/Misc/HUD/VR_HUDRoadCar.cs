@@ -238,13 +238,12 @@ namespace VRStandardAssets.Utils
                     btnReset.GetComponent<BoxCollider>().enabled = true;
                 }));
 
-            string name = "GameOver";                                                   //фиксирует расстояние и очки
-            Dictionary<string, object> parameters = new Dictionary<string, object>();
+            Dictionary<string, object> parameters = new Dictionary<string, object>();   //фиксирует расстояние и очки
             parameters.Add("Car", PlayerData.ActiveCar);
             parameters.Add("Trace", GameSettings._CurrentLevel.ToString());
             parameters.Add("Dist", Distance);
             parameters.Add("Score", Mathf.FloorToInt(controllerCar.CarScore));
-            Analytics.CustomEvent(name, parameters);
+            Analytics.CustomEvent("GameOver", parameters);
         }
 
         IEnumerator StartGamePause()
