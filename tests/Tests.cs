@@ -32,7 +32,7 @@ public abstract class GameTest
     protected static string[] Clips(string name) => Obj(name).GetComponents<AudioSource>().Select(a => a.clip.name + (a.isPlaying ? "+" : "")).ToArray();
 }
 
-public class JobTests : GameTest
+public class GameplayTests : GameTest
 {
     [Fact]
     public void HangarCarChoiceByGazeAndJoystickWrapsRound()
